@@ -1,0 +1,12 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Unknown is 0, so an unset Gender reads as Unknown.
+    /// </summary>
+    public enum Gender
+    {
+        Unknown,
+        Male,
+        Female
+    }
+}

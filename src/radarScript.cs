@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class radarScript : MonoBehaviour {
+	private GameObject targetAirport;
+	public GameObject aircraft;
+	private float angle, distance;
+	private float x, y;
+	private int radarDistanceScale = 400; //2x ARD/PFD scale
+
+	// Use this for initialization
+	void Start () {
+		targetAirport = GameObject.Find("Airport Objects");
+		if(GlobalSettings.START_MODE != StartMode.MultiPlayer) {
+			GetComponent<Text>().text = GlobalSettings.getAirportFromScene(SceneManager.GetActiveScene().name).code;
+		}
+		else {
+			// In multiplayer the label is fixed instead of being read from the scene.
+			GetComponent<Text>().text = "*LGAV";
+		}
+	}
+
+	// Update is called once per frame
+	void Update () {
+		// Vector3.Angle is unsigned (0-180), so a target left or right of the nose maps to the
+		// same side of the radar.
+		angle = -Vector3.Angle(aircraft.transform.forward, targetAirport.transform.position-aircraft.transform.position);
+		// At scale 400, an airport 8000 units away sits 20 units from the radar centre.
+		distance = Vector3.Magnitude(aircraft.transform.position - targetAirport.transform.position) / radarDistanceScale;
+
+		x = distance * Mathf.Cos(angle*Mathf.Deg2Rad);
+		y = distance * Mathf.Sin(angle*Mathf.Deg2Rad);
+
+		transform.localPosition = new Vector3(x, y, transform.localPosition.z);
+	}
+}
