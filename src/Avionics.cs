@@ -142,13 +142,13 @@ public class Avionics : MonoBehaviour
         BAT2 = GameObject.Find("BAT2").GetComponent<Text>();
 
         
-        // The monitors start hidden only for an A320 in Natural start mode, outside multiplayer.
+        // The monitors start hidden only for an A320 at a gate start, outside multiplayer.
         // The battery switches turn them back on.
         if (GlobalSettings.START_MODE != StartMode.MultiPlayer)
         {
             if (GlobalSettings.SELECTED_AIRCRAFT_TYPE == AircraftType.A320)
             {
-                if (GlobalSettings.START_MODE == StartMode.Natural)
+                if (GlobalSettings.START_MODE == StartMode.Gate)
                 {
                     Canvas_Monitors.SetActive(false);
                 }

@@ -202,7 +202,7 @@ public class MainMenuHandler : MonoBehaviour
    public void TriggerQuality() {
 
          GlobalSettings.Trigger_QualitySetting();
-         if (GlobalSettings.QUALITY_SETTING == eQuality.eHigh) {
+         if (GlobalSettings.QUALITY_SETTING == MyQualitySettings.High) {
                quality_setting.text = "High";
                QualitySettings.antiAliasing = 2;   // anti aliasing
                QualitySettings.masterTextureLimit = 0; // textures quality
@@ -234,7 +234,7 @@ public class MainMenuHandler : MonoBehaviour
    private void ApplyCurrentMenuSettings() {
 
      //QUALITY:
-     if (GlobalSettings.QUALITY_SETTING == eQuality.eHigh) {
+     if (GlobalSettings.QUALITY_SETTING == MyQualitySettings.High) {
                quality_setting.text = "High";
      } else
      {

@@ -1,0 +1,9 @@
+// Stand-in of the ad plugin's type that src/GoogleMobileAds uses: the plugin is not served here.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class CustomNativeEventArgs : EventArgs
+    {
+    }
+}

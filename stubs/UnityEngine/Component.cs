@@ -1,0 +1,36 @@
+// Stand-in of the Unity engine: Component, Behaviour and MonoBehaviour, written from Unity's documented behaviour.
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+    }
+
+    public class Behaviour : Component
+    {
+        public bool enabled { get; set; } = true;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        /// <summary>
+        /// Calls the method of that name, whatever its access, after time seconds of game time.
+        /// </summary>
+        public void Invoke(string methodName, float time)
+        {
+            PlayerLoop.invokes.Add(new PlayerLoop.Pending { target = this, method = methodName, due = Time.time + time });
+        }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+    }
+}
