@@ -66,8 +66,8 @@ public class AutoPilot : MonoBehaviour
                 }
                 else
                 {
-                    // This compares a 0..1 value with thrust in newtons, so it is always true.
-                    if(this.Aerodynamics.getThrust01() < this.A320_MAX_THRUST)
+                    // Full thrust is kept; anything less is raised to 0.95.
+                    if(this.Aerodynamics.getThrust01() < 1)
                     {
                         this.Aerodynamics.setThrust01(0.95f);
                     }
@@ -93,8 +93,7 @@ public class AutoPilot : MonoBehaviour
         //Auto pilot
         if (this.isAutopilotOn)
         {
-            // Below the threshold the toggle does not change state, because toggleAutoPilot only
-            // acts above 500 feet.
+            // Below the threshold toggleAutoPilot switches the autopilot off.
             if (Aerodynamics.getAltitudeFeet() < AutoPilotEnableThresholdFeet)
             {
                 this.toggleAutoPilot();
@@ -230,11 +229,10 @@ public class AutoPilot : MonoBehaviour
 
     public void toggleAutoPilot()
     {
-        // Disengaging also requires being above 500 feet, so the autopilot cannot be switched off
-        // by hand at lower altitudes.
+        // Engaging requires more than 500 feet; disengaging works at any height.
         Text auto_pilot_active_text = GameObject.Find("SW_AP").GetComponent<Text>();
         print("Trying to trigger Autopilot");
-        if (this.Aerodynamics.getAltitudeFeet() > AutoPilotEnableThresholdFeet)
+        if (this.isAutopilotOn || this.Aerodynamics.getAltitudeFeet() > AutoPilotEnableThresholdFeet)
         {
             this.isAutopilotOn = !this.isAutopilotOn;
             if (this.isAutopilotOn)

@@ -63,9 +63,9 @@ public static class GlobalSettings
     public static Airport EDDF = new Airport("EDDF", 365, new Vector3(722, 125f, 1273), -69f, new Vector3(6217, 650, 2861), -108);
 
     public static Airport getAirportFromScene(string sceneName) {
-        // The tutorial scene reuses the LGAV spawn points. An unmapped scene returns null, which
-        // makes the initAir and initGate dereferences throw.
-        if (sceneName == "SceneAthens" || sceneName == "SceneTutorial") {
+        // The tutorial and multiplayer scenes reuse the LGAV spawn points. An unmapped scene returns
+        // null, which makes the initAir and initGate dereferences throw.
+        if (sceneName == "SceneAthens" || sceneName == "SceneTutorial" || sceneName == "SceneMultiplayer") {
             return LGAV;
         } else if (sceneName == "SceneManchester") {
             return EGCC;

@@ -160,7 +160,7 @@ public class Init : MonoBehaviour {
     }
 
     public void ReturnToMenu() {
-        SceneManager.LoadScene("StartMenu");
+        SceneManager.LoadScene("SceneStartMenu");
     }
     public void loadStartMenu() {
         SceneManager.LoadScene("SceneStartMenu");

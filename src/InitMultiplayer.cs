@@ -53,8 +53,7 @@ public class InitMultiplayer : MonoBehaviour
 
 
       /// <summary>
-      /// Loads "SceneStartMenu", while ReturnToMenu loads "StartMenu"; both names must be in the
-      /// build.
+      /// Loads "SceneStartMenu", as ReturnToMenu does.
       /// </summary>
       public void loadStartMenu()   // repeated method to avoid any error
     {
@@ -177,7 +176,7 @@ public class InitMultiplayer : MonoBehaviour
     // Called at the MULTIPLAYER scene GAME OVER window (return to menu button)
     public void ReturnToMenu()
     {
-        UnityEngine.SceneManagement.SceneManager.LoadScene("StartMenu");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("SceneStartMenu");
     }
 
 } //end script

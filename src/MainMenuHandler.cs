@@ -277,9 +277,11 @@ public class MainMenuHandler : MonoBehaviour
      FindObjectOfType<NewAdManager>().HideBanner();
      FindObjectOfType<NewAdManager>().ShowInterstitial();
 
-     // Location is checked before the start mode, so the multiplayer scene only loads when none of
-     // the listed locations is selected.
-     if (GlobalSettings.SELECTED_LOCATION == LocationCode.LGAV) {
+     // The multiplayer mode is checked before the location, since every location has its own scene.
+     if (GlobalSettings.START_MODE == StartMode.MultiPlayer) {
+          SceneManager.LoadSceneAsync("SceneMultiplayer");
+     }
+     else if (GlobalSettings.SELECTED_LOCATION == LocationCode.LGAV) {
           SceneManager.LoadSceneAsync("SceneAthens");
      }
      else if (GlobalSettings.SELECTED_LOCATION == LocationCode.EDDF) {
@@ -293,9 +295,6 @@ public class MainMenuHandler : MonoBehaviour
      }
      else if (GlobalSettings.SELECTED_LOCATION == LocationCode.Tutorial) {
           SceneManager.LoadSceneAsync("SceneTutorial");
-     }
-     else if (GlobalSettings.START_MODE == StartMode.MultiPlayer) {
-          SceneManager.LoadSceneAsync("SceneMultiplayer");
      }
 
    }
