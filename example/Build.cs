@@ -39,6 +39,16 @@ namespace Example
         }
 
         /// <summary>
+        /// Fills every public AudioClip field of the component with a blank clip named after the field.
+        /// </summary>
+        public static T Clips<T>(T component) where T : Component
+        {
+            foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
+                if (f.FieldType == typeof(AudioClip)) f.SetValue(component, Clip(f.Name));
+            return component;
+        }
+
+        /// <summary>
         /// A behaviour that the scene holds disabled until a script enables it.
         /// </summary>
         public static T Disabled<T>(GameObject g) where T : Behaviour

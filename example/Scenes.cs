@@ -23,7 +23,7 @@ namespace Example
             SceneManager.Register("SceneMultiplayer", FlightScenes.Multiplayer);
             SceneManager.Register("SceneJoystick", MenuScene.BuildJoystick);
 
-            Resources.Register("MAIN", FlightScenes.Main);
+            Resources.Register("MAIN", FlightScenes.MainPrefab);
             Resources.Register("Aircraft/A320", () => FlightScenes.Aircraft(AircraftType.A320, false));
             Resources.Register("Aircraft/B737", () => FlightScenes.Aircraft(AircraftType.B737, false));
             Resources.Register("Aircraft/A320-tutorial-new", () => FlightScenes.Aircraft(AircraftType.A320, false));

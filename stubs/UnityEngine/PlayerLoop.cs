@@ -103,7 +103,7 @@ namespace UnityEngine
             {
                 foreach (Component c in due)
                 {
-                    if (started.Add(c)) Run(c, "Start");
+                    if (Live(c) && started.Add(c)) Run(c, "Start");
                 }
             }
         }
