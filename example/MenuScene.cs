@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static Example.Build;
 
 namespace Example
 {
@@ -22,24 +23,24 @@ namespace Example
             GameObject selectLocation = Canvas("Canvas_SELECT LOCATION", null);
             GameObject selectStartType = Canvas("Canvas_SELECT START TYPE", null);
             // Found as the path "Canvas_SELECT DAY/NIGHT": object "NIGHT" under "Canvas_SELECT DAY".
-            GameObject selectDay = Example.Build.Obj("Canvas_SELECT DAY", null, typeof(RectTransform));
+            GameObject selectDay = Obj("Canvas_SELECT DAY", null, typeof(RectTransform));
             GameObject dayNight = Canvas("NIGHT", selectDay);
             GameObject promotion = Canvas("Canvas_VR PROMOTION", null);
             promotion.GetComponent<Canvas>().enabled = false;
 
             // Settings labels, filled in by MainMenuHandler.Start.
-            Example.Build.Text("quality_setting", settings);
-            Example.Build.Text("invertPitch_setting", settings);
-            Example.Build.Text("sound_setting", settings);
-            Example.Build.Text("controlType_setting", settings);
+            Text("quality_setting", settings);
+            Text("invertPitch_setting", settings);
+            Text("sound_setting", settings);
+            Text("controlType_setting", settings);
 
             // Best landing stars per airport; "-" until a rating is stored.
-            Example.Build.Text("landingstars_athens", achievements, "-");
-            Example.Build.Text("landingstars_manch", achievements, "-");
-            Example.Build.Text("landingstars_dubai", achievements, "-");
-            Example.Build.Text("landingstars_fra", achievements, "-");
+            Text("landingstars_athens", achievements, "-");
+            Text("landingstars_manch", achievements, "-");
+            Text("landingstars_dubai", achievements, "-");
+            Text("landingstars_fra", achievements, "-");
 
-            MainMenuHandler menu = Example.Build.Obj("MainMenu", null, typeof(MainMenuHandler)).GetComponent<MainMenuHandler>();
+            MainMenuHandler menu = Obj("MainMenu", null, typeof(MainMenuHandler)).GetComponent<MainMenuHandler>();
             menu.Canvases = new Canvas[]
             {
                 startMenu.GetComponent<Canvas>(),
@@ -52,37 +53,37 @@ namespace Example
                 promotion.GetComponent<Canvas>()
             };
 
-            AudioSource click = Example.Build.Obj("Audio Source Button Click", null, typeof(AudioSource)).GetComponent<AudioSource>();
-            click.clip = Example.Build.Clip("Click");
+            AudioSource click = Obj("Audio Source Button Click", null, typeof(AudioSource)).GetComponent<AudioSource>();
+            click.clip = Clip("Click");
             click.playOnAwake = false;
 
-            Example.Build.Obj("NewAdManager", null, typeof(NewAdManager));
+            Obj("NewAdManager", null, typeof(NewAdManager));
 
             // Location browser: image, description and name, and the four airport assets.
-            Example.Build.Obj("LocationImage", selectLocation, typeof(RawImage));
-            Example.Build.Text("LocDescrTxt", selectLocation);
-            Example.Build.Text("LocDisplayTxt", selectLocation);
-            LocationSliderImpl slider = Example.Build.Obj("LocationSlider", selectLocation, typeof(LocationSliderImpl)).GetComponent<LocationSliderImpl>();
+            Obj("LocationImage", selectLocation, typeof(RawImage));
+            Text("LocDescrTxt", selectLocation);
+            Text("LocDisplayTxt", selectLocation);
+            LocationSliderImpl slider = Obj("LocationSlider", selectLocation, typeof(LocationSliderImpl)).GetComponent<LocationSliderImpl>();
             slider.LGAV = Location("LGAV", "Athens", "Athens International Airport, Greece.", LocationCode.LGAV);
             slider.EDDF = Location("EDDF", "Frankfurt", "Frankfurt am Main Airport, Germany.", LocationCode.EDDF);
             slider.OMDB = Location("OMDB", "Dubai", "Dubai International Airport, United Arab Emirates.", LocationCode.OMDB);
             slider.EGCC = Location("EGCC", "Manchester", "Manchester Airport, United Kingdom.", LocationCode.EGCC);
 
             // ATC ambience: the menu plays its own clip from a random point.
-            GameObject atc = Example.Build.Obj("ATC", null, typeof(AudioSource), typeof(ATCRandomPart));
-            atc.GetComponent<AudioSource>().clip = Example.Build.Clip("ATC_Menu");
+            GameObject atc = Obj("ATC", null, typeof(AudioSource), typeof(ATCRandomPart));
+            atc.GetComponent<AudioSource>().clip = Clip("ATC_Menu");
             ATCRandomPart atcPart = atc.GetComponent<ATCRandomPart>();
-            atcPart.ATC_LGAV = Example.Build.Clip("ATC_LGAV");
-            atcPart.ATC_KSFO = Example.Build.Clip("ATC_KSFO");
+            atcPart.ATC_LGAV = Clip("ATC_LGAV");
+            atcPart.ATC_KSFO = Clip("ATC_KSFO");
 
             // Loading tip: the Text comes first, loadingHints.Awake writes to it.
-            Example.Build.Obj("LoadingHint", null, typeof(Text), typeof(loadingHints));
+            Obj("LoadingHint", null, typeof(Text), typeof(loadingHints));
 
             // Background animation: camera and aircraft move forward each frame.
-            GameObject camera = Example.Build.Obj("Menu Camera", null, new Vector3(0, 5, -30),
+            GameObject camera = Obj("Menu Camera", null, new Vector3(0, 5, -30),
                 typeof(Camera), typeof(AudioListener), typeof(MenuCameraAnimation));
             camera.tag = "MainCamera";
-            Example.Build.Obj("Menu Aircraft", null, Vector3.zero, typeof(MenuAircraftAnim));
+            Obj("Menu Aircraft", null, Vector3.zero, typeof(MenuAircraftAnim));
         }
 
         /// <summary>
@@ -94,8 +95,8 @@ namespace Example
             FloatingJoystick floating = Joystick<FloatingJoystick>("Floating Joystick", canvas, 1500, 300);
             FixedJoystick fixedStick = Joystick<FixedJoystick>("Fixed Joystick", canvas, 300, 300);
 
-            Example.Build.Obj("Player2D", null, typeof(Player2DExample)).GetComponent<Player2DExample>().joystick = floating;
-            Example.Build.Obj("Player3D", null, typeof(Player3DExample)).GetComponent<Player3DExample>().joystick = fixedStick;
+            Obj("Player2D", null, typeof(Player2DExample)).GetComponent<Player2DExample>().joystick = floating;
+            Obj("Player3D", null, typeof(Player3DExample)).GetComponent<Player3DExample>().joystick = fixedStick;
         }
 
         /// <summary>
@@ -103,7 +104,7 @@ namespace Example
         /// </summary>
         static GameObject Canvas(string name, GameObject parent)
         {
-            return Example.Build.Obj(name, parent, typeof(RectTransform), typeof(Canvas));
+            return Obj(name, parent, typeof(RectTransform), typeof(Canvas));
         }
 
         static LocationSlider Location(string name, string displayName, string description, LocationCode code)
@@ -122,9 +123,9 @@ namespace Example
         /// </summary>
         static T Joystick<T>(string name, GameObject canvas, float x, float y) where T : Joystick
         {
-            GameObject g = Example.Build.Obj(name, canvas, typeof(RectTransform), typeof(T));
-            GameObject background = Example.Build.Rect("Background", g, x, y, 200);
-            GameObject handle = Example.Build.Obj("Handle", background, Vector3.zero, typeof(RectTransform));
+            GameObject g = Obj(name, canvas, typeof(RectTransform), typeof(T));
+            GameObject background = Rect("Background", g, x, y, 200);
+            GameObject handle = Obj("Handle", background, Vector3.zero, typeof(RectTransform));
             ((RectTransform)handle.transform).sizeDelta = new Vector2(100, 100);
 
             T stick = g.GetComponent<T>();
