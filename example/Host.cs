@@ -310,7 +310,6 @@ namespace Example
                     if (c == Color.green) return "green";
                     if (c == Color.yellow) return "yellow";
                     if (c == Color.white) return "white";
-                    if (c == Color.black) return "black";
                     return c.ToString();
                 case IFormattable x: return x.ToString(null, Inv);
                 default: return v.ToString();

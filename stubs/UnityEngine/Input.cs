@@ -12,7 +12,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
     }
 
     public static class Input
@@ -69,7 +68,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            return new Ray { origin = transform.position, direction = transform.forward, screenPoint = pos };
+            return new Ray { screenPoint = pos };
         }
     }
 }

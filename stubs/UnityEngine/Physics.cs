@@ -6,9 +6,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Acceleration
     }
 
     public class Rigidbody : Component
@@ -23,9 +21,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (mode == ForceMode.Force) acceleration += force / mass;
-            else if (mode == ForceMode.Acceleration) acceleration += force;
-            else velocity += mode == ForceMode.Impulse ? force / mass : force;
+            acceleration += mode == ForceMode.Force ? force / mass : force;
         }
 
         public void AddTorque(Vector3 torque)
@@ -88,10 +84,11 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// A ray from the camera through a point of the screen.
+    /// </summary>
     public struct Ray
     {
-        public Vector3 origin;
-        public Vector3 direction;
         internal Vector2 screenPoint;
     }
 
