@@ -78,7 +78,7 @@ namespace Tests
             GlobalSettings.START_MODE = mode;
             GlobalSettings.SELECTED_AIRCRAFT_TYPE = type;
             Run("load " + scene);
-            for (int i = 0; i < 30 && !Find<Init>().INIT_COMPLETED; i++) Run("wait 1");
+            for (int i = 0; i < 300 && !Find<Init>().INIT_COMPLETED; i++) Run("wait 0.1");
             Assert.True(Find<Init>().INIT_COMPLETED);
             return Find<Aerodynamics>();
         }
