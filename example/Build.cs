@@ -12,7 +12,12 @@ namespace Example
         public static GameObject Obj(string name, GameObject parent, params Type[] components)
         {
             GameObject g = new GameObject(name, components);
-            if (parent != null) g.transform.parent = parent.transform;
+            if (parent != null)
+            {
+                g.transform.parent = parent.transform;
+                g.transform.localPosition = Vector3.zero;
+                g.transform.localRotation = Quaternion.identity;
+            }
             return g;
         }
 

@@ -86,5 +86,6 @@ public class Joysticks : MonoBehaviour
     {
         movableSurfaces.SetSpoilers(SpoilersSlider.value);
         Aerodynamics.SetSpoilers(SpoilersSlider.value);
+        Aerodynamics.setSpeedBrakeByTouch(SpoilersSlider.value);
     }
 }

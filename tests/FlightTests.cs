@@ -234,6 +234,7 @@ namespace Tests
             Assert.Equal("\"LGAV\" white", Show("radar"));
             Assert.Equal(aircraft.transform.position.magnitude / 400, Local("radar").magnitude, 1);
             Assert.False(Obj("down").GetComponent<Image>().enabled);
+            Assert.Equal("\"\" white", Show("parkingBrake"));
 
             Run("slide FlapSlider 1", "stick \"Fixed Joystick Left\" 350 150", "wait 1");
             Assert.StartsWith("\"Flaps: 25%\"", Show("Text_Flaps%"));
@@ -242,6 +243,8 @@ namespace Tests
             Assert.Equal(5 - aircraft.getPitchAngleDegrees() * 0.2f, Local("horizon").y, 2);
             Assert.True(Local("horizon").y < 4.9f);
             Assert.True(Turn("horizon").z > 0.2f);
+            Run("slide SpoilersSlider 0.5", "wait 0.05");
+            Assert.StartsWith("\"SPEED BRK\"", Show("parkingBrake"));
 
             Air(AircraftType.B737);
             Assert.Equal("\"150\" white", Show("EGT1"));

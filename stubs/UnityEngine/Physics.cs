@@ -31,7 +31,8 @@ namespace UnityEngine
 
         /// <summary>
         /// One step: forces and gravity, torque over a fixed inertia of mass x 100 m2, drag, then
-        /// motion; the ground plane stops the body from sinking below it.
+        /// motion. The ground plane stops the body from sinking below it; resting on its wheels, the
+        /// body keeps its wings level and its nose from dipping below the horizon.
         /// </summary>
         internal void Step(float dt)
         {
@@ -42,14 +43,20 @@ namespace UnityEngine
             angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
 
             Vector3 p = transform.position + velocity * dt;
-            if (p.y < Physics.groundHeight)
-            {
-                p.y = Physics.groundHeight;
-                if (velocity.y < 0) velocity = new Vector3(velocity.x, 0, velocity.z);
-            }
             transform.position = p;
             float angle = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
             if (angle > 0) rotation = Quaternion.AngleAxis(angle, angularVelocity.normalized) * rotation;
+            if (p.y < Physics.groundHeight)
+            {
+                transform.position = new Vector3(p.x, Physics.groundHeight, p.z);
+                if (velocity.y < 0) velocity = new Vector3(velocity.x, 0, velocity.z);
+                Vector3 e = rotation.eulerAngles;
+                bool noseDown = e.x < 180;
+                rotation = Quaternion.Euler(noseDown ? 0 : e.x, e.y, 0);
+                angularVelocity -= Vector3.Dot(angularVelocity, transform.forward) * transform.forward;
+                float pitchDown = Vector3.Dot(angularVelocity, transform.right);
+                if (noseDown && pitchDown > 0) angularVelocity -= pitchDown * transform.right;
+            }
         }
 
         internal bool onGround => transform.position.y <= Physics.groundHeight + 0.1f;
