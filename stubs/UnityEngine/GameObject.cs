@@ -39,7 +39,6 @@ namespace UnityEngine
             if (buildingPrefab == 0) PlaceInScene();
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
