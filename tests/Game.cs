@@ -28,6 +28,7 @@ namespace Tests
             GlobalSettings.START_MODE = StartMode.Air;
             GlobalSettings.SELECTED_AIRCRAFT_TYPE = AircraftType.A320;
             GlobalSettings.SELECTED_LOCATION = LocationCode.LGAV;
+            GlobalSettings.DAY_NIGHT = "NIGHT";
             typeof(MyUtils).GetField("calibrationMatrix", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, default(Matrix4x4));
             PlayerPrefs.DeleteAll();
             Time.timeScale = 1;
