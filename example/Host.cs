@@ -304,7 +304,6 @@ namespace Example
             {
                 case null: return "null";
                 case float f: return f.ToString("0.###", Inv);
-                case double d: return d.ToString("0.###", Inv);
                 case Color c:
                     if (c == Color.red) return "red";
                     if (c == Color.green) return "green";
