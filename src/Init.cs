@@ -22,7 +22,8 @@ public class Init : MonoBehaviour {
 
     //Start is called before the first frame update
     void Start() {
-        // exception for SceneTutorial because we only have 1 default aircraft
+        // exception for SceneTutorial because we only have 1 default aircraft, which the scripts then look up as the selected type;
+        // the tutorial also starts at the gate, so a multiplayer mode left from an earlier flight doesn't apply
         if (SceneManager.GetActiveScene().name != "SceneTutorial") {
             if (GlobalSettings.SELECTED_AIRCRAFT_TYPE == AircraftType.A320) {
                 activeAircraft = Instantiate(Resources.Load("Aircraft/A320", typeof(GameObject))) as GameObject;
@@ -30,6 +31,8 @@ public class Init : MonoBehaviour {
                 activeAircraft = Instantiate(Resources.Load("Aircraft/B737", typeof(GameObject))) as GameObject;
             }
         } else {
+            GlobalSettings.setAircraftType_A320();
+            GlobalSettings.StartAtGate();
             activeAircraft = Instantiate(Resources.Load("Aircraft/A320-tutorial-new", typeof(GameObject))) as GameObject;
         }
 

@@ -277,8 +277,12 @@ public class MainMenuHandler : MonoBehaviour
      FindObjectOfType<NewAdManager>().HideBanner();
      FindObjectOfType<NewAdManager>().ShowInterstitial();
 
-     // The multiplayer mode is checked before the location, since every location has its own scene.
-     if (GlobalSettings.START_MODE == StartMode.MultiPlayer) {
+     // The tutorial is its own scene whatever the start mode; then the multiplayer mode is checked
+     // before the airports, since every airport has its own scene.
+     if (GlobalSettings.SELECTED_LOCATION == LocationCode.Tutorial) {
+          SceneManager.LoadSceneAsync("SceneTutorial");
+     }
+     else if (GlobalSettings.START_MODE == StartMode.MultiPlayer) {
           SceneManager.LoadSceneAsync("SceneMultiplayer");
      }
      else if (GlobalSettings.SELECTED_LOCATION == LocationCode.LGAV) {
@@ -292,9 +296,6 @@ public class MainMenuHandler : MonoBehaviour
      }
      else if (GlobalSettings.SELECTED_LOCATION == LocationCode.OMDB) {
           SceneManager.LoadSceneAsync("SceneDubai");
-     }
-     else if (GlobalSettings.SELECTED_LOCATION == LocationCode.Tutorial) {
-          SceneManager.LoadSceneAsync("SceneTutorial");
      }
 
    }

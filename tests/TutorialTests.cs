@@ -44,6 +44,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TutorialFliesTheA320AfterAB737OrAMultiplayerFlight()
+        {
+            Run("load SceneStartMenu", "call MainMenuHandler setAircraftType_B737", "call MainMenuHandler setSelectedLocationTutorial",
+                "call MainMenuHandler loadSelectedScene", "wait 8");
+            Assert.True(Find<Init>().INIT_COMPLETED);
+            Assert.Equal(AircraftType.A320, GlobalSettings.SELECTED_AIRCRAFT_TYPE);
+            AssertNoException();
+
+            Run("load SceneStartMenu", "call MainMenuHandler StartMultiplayer", "call MainMenuHandler loadSelectedScene", "wait 8",
+                "call InitMultiplayer ReturnToMenu", "wait 0.1", "call MainMenuHandler setSelectedLocationTutorial",
+                "call MainMenuHandler loadSelectedScene", "wait 8");
+            Assert.Equal("SceneTutorial", SceneManager.GetActiveScene().name);
+            Assert.True(Find<Init>().INIT_COMPLETED);
+        }
+
+        [Fact]
         public void ButtonPagesShowTheirHighlightsWaitForTheButtonsAndStopAtBothEnds()
         {
             StartTutorial();
