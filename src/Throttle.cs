@@ -61,6 +61,8 @@ public class Throttle : MonoBehaviour {
 		// Starting or stopping is allowed only below 10 knots and once per 30 second lockout,
 		// started by Invoke below.
 		if(aerodynamicsScript.getForwardSpeedKnots() < 10 && !eng1_startSelSafety) {
+			// Start or stop follows the engine itself, which an air start runs without the selector.
+			eng_on = ENG1_script.ENG;
 			ENG1_script.triggerEngine ();
 			eng1_startSelSafety = true;
 

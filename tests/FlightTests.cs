@@ -102,6 +102,22 @@ namespace Tests
         }
 
         [Fact]
+        public void EngineStopAfterAnAirStartFollowsTheRunningEngine()
+        {
+            Aerodynamics aircraft = Air(AircraftType.A320, "SceneManchester");
+            aircraft.transform.position = GlobalSettings.EGCC.GateStartPosition;
+            aircraft.airplane_rb.velocity = Vector3.zero;
+            Run("wait 1", "touch engStartSel", "release");
+            Assert.False(Find<ENG_handler>().ENG);
+            Assert.Equal(0, aircraft.getThrust01());
+            Assert.Equal(0, Turn("engStartSel").x, 1);
+
+            Run("wait 31", "touch engStartSel", "release");
+            Assert.True(Find<Throttle>().isEngineOn());
+            Assert.Equal(330, Turn("engStartSel").x, 1);
+        }
+
+        [Fact]
         public void EngineStartSelectorIgnoresASecondToggleWithinThirtySecondsAndSpeedAboveTenKnots()
         {
             Fly("SceneAthens", StartMode.Gate);
