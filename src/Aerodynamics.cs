@@ -273,8 +273,8 @@ public class Aerodynamics : MonoBehaviour
         float liftForce = this.CalculateLift();
         forces += liftForce * liftDirection;
 
-        // Pushback force only acts below 4 knots, which caps how fast the pushback can go.
-        if (pushBack && getForwardSpeedKnots() < 4f)
+        // Pushback force only acts below 4 knots backwards, which caps how fast the pushback can go.
+        if (pushBack && -transform.InverseTransformDirection(this.airplane_rb.velocity).z * this.MS_TO_KNOTS < 4f)
         {
             forces += -transform.forward * (9000f);
         }

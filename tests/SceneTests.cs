@@ -156,6 +156,8 @@ namespace Tests
             Run("call TouchHandler TogglePushback", "wait 3");
             Assert.Equal("ON", Obj("pushback_text").GetComponent<UnityEngine.UI.Text>().text);
             Assert.True(Vector3.Dot(aircraft.transform.position - gate, aircraft.transform.forward) < -0.5f);
+            Run("wait 37");
+            Assert.InRange(-aircraft.transform.InverseTransformDirection(aircraft.airplane_rb.velocity).z, 1.9f, 2.2f);
             AssertNoException();
         }
 
