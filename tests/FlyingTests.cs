@@ -53,6 +53,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AGateStartNudgedNoseUpSettlesLevelAndTakesOff()
+        {
+            Aerodynamics a = Fly("SceneManchester", StartMode.Gate);
+            Assert.True(a.transform.eulerAngles.x < 1 || a.transform.eulerAngles.x > 359);
+
+            Run("call ENG_handler FORCE_ENGINE_START", "slide FlapSlider 2", "slide ThrustSlider 1", "wait 28", "stick \"Fixed Joystick Left\" 250 200", "wait 10");
+            Assert.True(a.getAltitudeFeet() > GlobalSettings.EGCC.elevationFeet + 300);
+            AssertNoException();
+        }
+
+        [Fact]
         public void StickPitchSignFollowsTheInvertedPitchSetting()
         {
             foreach (bool inverted in new[] { true, false })

@@ -32,10 +32,12 @@ namespace UnityEngine
         /// <summary>
         /// One step: forces and gravity, torque over a fixed inertia of mass x 100 m2, drag, then
         /// motion. The ground plane stops the body from sinking below it; resting on its wheels, the
-        /// body keeps its wings level and its nose from dipping below the horizon.
+        /// body keeps its wings level and its nose from dipping below the horizon, and a nose that no
+        /// torque raises settles back to the horizon under the weight the wings don't carry.
         /// </summary>
         internal void Step(float dt)
         {
+            bool raised = Vector3.Dot(torque, transform.right) < 0;
             velocity += (acceleration + Physics.gravity) * dt;
             angularVelocity += torque / (mass * 100f) * dt;
             acceleration = torque = Vector3.zero;
@@ -49,6 +51,7 @@ namespace UnityEngine
             if (p.y < Physics.groundHeight)
             {
                 transform.position = new Vector3(p.x, Physics.groundHeight, p.z);
+                float sink = -velocity.y;
                 if (velocity.y < 0) velocity = new Vector3(velocity.x, 0, velocity.z);
                 Vector3 e = rotation.eulerAngles;
                 bool noseDown = e.x < 180;
@@ -56,6 +59,7 @@ namespace UnityEngine
                 angularVelocity -= Vector3.Dot(angularVelocity, transform.forward) * transform.forward;
                 float pitchDown = Vector3.Dot(angularVelocity, transform.right);
                 if (noseDown && pitchDown > 0) angularVelocity -= pitchDown * transform.right;
+                if (!noseDown && !raised) angularVelocity += sink * 0.01f * transform.right;
             }
         }
 
