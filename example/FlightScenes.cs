@@ -55,13 +55,13 @@ namespace Example
         }
 
         /// <summary>
-        /// The multiplayer scene at LGAV: the network has spawned the local player's aircraft, MAIN's
+        /// The multiplayer scene at LGAV: the network has spawned the local player's chosen aircraft, MAIN's
         /// helpers stand in the scene, and InitMultiplayer takes Init's place.
         /// </summary>
         public static void Multiplayer()
         {
             World(GlobalSettings.LGAV);
-            Aircraft(AircraftType.A320, true);
+            Aircraft(GlobalSettings.SELECTED_AIRCRAFT_TYPE, true);
             MainPrefab();
             Obj("InitMultiplayer", null, typeof(InitMultiplayer));
         }

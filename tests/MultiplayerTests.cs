@@ -31,6 +31,16 @@ namespace Tests
         }
 
         [Fact]
+        public void TheNetworkSpawnsTheChosenB737WithItsBatteryOn()
+        {
+            Run("load SceneStartMenu", "call MainMenuHandler setAircraftType_B737", "call MainMenuHandler StartMultiplayer",
+                "call MainMenuHandler loadSelectedScene", "wait 8");
+            Assert.True(Find<InitMultiplayer>().INIT_COMPLETED);
+            Assert.True(Find<Avionics>().isBAT_On());
+            Assert.Equal("cockpit_B737", Private<Avionics>(Find<AerodynamicsMultiplayer>(), "avionicsScript").gameObject.name);
+        }
+
+        [Fact]
         public void OnlyTheLocalAircraftTakesTheStick()
         {
             AerodynamicsMultiplayer aircraft = StartMultiplayer();
