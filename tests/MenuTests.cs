@@ -154,7 +154,6 @@ namespace Tests
         {
             Run("load SceneStartMenu", "call MainMenuHandler StartMultiplayer", "call MainMenuHandler loadSelectedScene", "wait 0.1");
             Assert.Equal("SceneMultiplayer", SceneManager.GetActiveScene().name);
-            GlobalSettings.START_MODE = StartMode.Gate;
             Run("load SceneStartMenu", "call MainMenuHandler setSelectedLocationTutorial", "call MainMenuHandler loadSelectedScene", "wait 0.1");
             Assert.Equal("SceneTutorial", SceneManager.GetActiveScene().name);
         }
