@@ -135,8 +135,9 @@ namespace Example
                 Disabled<Aerodynamics>(aircraft);
             }
             aircraft.AddComponent<MovableSurfaces>();
+            GameObject gear = Obj("module_gear", aircraft);
             foreach (string wheel in new[] { "wheel_left", "wheel_right", "wheel_leftF", "wheel_rightF" })
-                Obj(wheel, aircraft, new Vector3(0, -3, 0), typeof(WheelCollider));
+                Obj(wheel, gear, new Vector3(0, -3, 0), typeof(WheelCollider));
             if (type == AircraftType.A320)
                 foreach (string surface in new[] { "a3brakel1-parent", "a3brakel2-parent", "flaps-parent", "flaps2-parent", "aileronL-parent" })
                     Obj(surface, aircraft);

@@ -102,10 +102,10 @@ public class AerodynamicsMultiplayer : NetworkBehaviour
        // Mass is set from the A320 figure whichever aircraft type is selected.
        airplane_rb.mass = A320_WEIGHT;
 
-       wheel1 = GameObject.Find("wheel_left").GetComponent<WheelCollider>();
-       wheel2 = GameObject.Find("wheel_right").GetComponent<WheelCollider>();
-       wheel3 = GameObject.Find("wheel_leftF").GetComponent<WheelCollider>();
-       wheel4 = GameObject.Find("wheel_rightF").GetComponent<WheelCollider>();
+       wheel1 = transform.Find("module_gear/wheel_left").GetComponent<WheelCollider>();
+       wheel2 = transform.Find("module_gear/wheel_right").GetComponent<WheelCollider>();
+       wheel3 = transform.Find("module_gear/wheel_leftF").GetComponent<WheelCollider>();
+       wheel4 = transform.Find("module_gear/wheel_rightF").GetComponent<WheelCollider>();
        // The cockpit object name is built from the aircraft type, for example "cockpit_A320".
        avionicsScript = GameObject.Find("cockpit_" + GlobalSettings.SELECTED_AIRCRAFT_TYPE).GetComponent<Avionics>();
        pushback_text = GameObject.Find("pushback_text").GetComponent<Text>();  
@@ -322,7 +322,7 @@ public class AerodynamicsMultiplayer : NetworkBehaviour
 
 
         // ground push force:
-        if (this.pushBack && getForwardSpeedKnots() < 4) {
+        if (this.pushBack && -transform.InverseTransformDirection(airplane_rb.velocity).z * MS_TO_KNOTS < 4) {
                 forces += -9000 * transform.forward;
         }
 
@@ -332,7 +332,7 @@ public class AerodynamicsMultiplayer : NetworkBehaviour
         if (reverseThrust) {
                 forces += -65000 * transform.forward;
                 // Invoke is called on every physics step while reverse is on, so the first call
-                // turns it off about 11 s later and the later queued calls have no further effect.
+                // turns it off about 11 s later and cancels the later queued calls.
                 Invoke("stopReverseThrust", 11f);
                 setThrust01(0); // KILL ENGINE
                 Debug.Log("-- APPLYING AYTO REVERSE THRUST");
@@ -587,6 +587,7 @@ public class AerodynamicsMultiplayer : NetworkBehaviour
 
     private void stopReverseThrust() {
         reverseThrust = false;
+        CancelInvoke("stopReverseThrust");
     }
 
 

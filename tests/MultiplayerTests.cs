@@ -61,6 +61,14 @@ namespace Tests
         }
 
         [Fact]
+        public void PushbackMovesTheLocalAircraftBackUpTo4Knots()
+        {
+            AerodynamicsMultiplayer aircraft = StartMultiplayer();
+            Run("call AerodynamicsMultiplayer triggerPushback", "wait 40");
+            Assert.InRange(-aircraft.transform.InverseTransformDirection(aircraft.airplane_rb.velocity).z, 1.9f, 2.2f);
+        }
+
+        [Fact]
         public void BluetoothJoystickAxesFlyTheAircraftWithPitchNotInverted()
         {
             GlobalSettings.INVERTED_PITCH = false;

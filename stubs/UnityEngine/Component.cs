@@ -25,6 +25,14 @@ namespace UnityEngine
             PlayerLoop.invokes.Add(new PlayerLoop.Pending { target = this, method = methodName, due = Time.time + time });
         }
 
+        /// <summary>
+        /// Drops every pending Invoke of that method on this behaviour.
+        /// </summary>
+        public void CancelInvoke(string methodName)
+        {
+            PlayerLoop.invokes.RemoveAll(p => p.target == this && p.method == methodName);
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);

@@ -63,8 +63,7 @@ namespace UnityEngine
             }
             foreach (Pending p in invokes.Where(p => p.due <= Time.time).OrderBy(p => p.due).ToList())
             {
-                invokes.Remove(p);
-                if (p.target.gameObject.inScene) Run(p.target, p.method);
+                if (invokes.Remove(p) && p.target.gameObject.inScene) Run(p.target, p.method);
             }
             Call("Update");
             Call("LateUpdate");

@@ -56,6 +56,19 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
+        /// <summary>
+        /// A child by name; a name with '/' is a path down through the children.
+        /// </summary>
+        public Transform Find(string name)
+        {
+            Transform found = this;
+            foreach (string part in name.Split('/'))
+            {
+                found = found?.children.Find(c => c.gameObject.name == part);
+            }
+            return found;
+        }
+
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             return Quaternion.Inverse(rotation) * (point - position);
