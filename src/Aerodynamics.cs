@@ -283,7 +283,8 @@ public class Aerodynamics : MonoBehaviour
         {
             forces += -transform.forward * (65000f); //DEFAULT 65000
             // This runs on every physics step while reverse thrust is set, so a new 11-second
-            // Invoke is queued each step. Forward thrust is also forced to zero each step.
+            // Invoke is queued each step; the first to run cancels the rest. Forward thrust is
+            // also forced to zero each step.
             Invoke("stopReverseThrust", 11f);
             this.setThrust01(0f);
             Debug.Log("-- APPLYING AYTO REVERSE THRUST");
@@ -408,6 +409,7 @@ public class Aerodynamics : MonoBehaviour
     private void stopReverseThrust()
     {
         this.reverseThrust = false; 
+        CancelInvoke("stopReverseThrust");
     }
 
     private float CalculateLift()

@@ -124,11 +124,23 @@ public class AutoPilot : MonoBehaviour
                 }
                 
             }else{
-                if(Mathf.Abs(this.actualHDG - this.setHDG)>25)
+                // The shorter way again: a heading of 350 and a target of 10 gives 340 one way
+                // against 20 the other, so the aircraft turns right.
+                if(this.actualHDG - setHDG < (setHDG + 360) - this.actualHDG)
                 {
-                    this.TargetRollAngle(-18);
+                    if(Mathf.Abs(this.actualHDG - this.setHDG)>25)
+                    {
+                        this.TargetRollAngle(-18);
+                    }else{
+                        this.TargetRollAngle(-Mathf.Abs(this.actualHDG-this.setHDG));
+                    }
                 }else{
-                    this.TargetRollAngle(-Mathf.Abs(this.actualHDG-this.setHDG));
+                    if(Mathf.Abs(this.actualHDG - this.setHDG)>25)
+                    {
+                        this.TargetRollAngle(18);
+                    }else{
+                        this.TargetRollAngle(Mathf.Abs(this.actualHDG-this.setHDG));
+                    }
                 }
             }
 
@@ -178,11 +190,10 @@ public class AutoPilot : MonoBehaviour
 
     public void IncreaseSetHeading(float amount)
     {
-        // Heading only wraps to 0 once it has already gone past 360, so one step above 360 can be
-        // shown first.
-        if (this.setHDG > 360)
+        // A step past 360 wraps round to 0 and one below 0 to 360, keeping the rest of the step.
+        if (this.setHDG + amount >= 360)
         {
-            this.setHDG = 0;
+            this.setHDG = this.setHDG + amount - 360;
             this.avionicsScript.set_FCU_heading(Mathf.RoundToInt(this.setHDG));
         }
         else
@@ -194,9 +205,9 @@ public class AutoPilot : MonoBehaviour
 
     public void DecreaseSetHeading(float amount)
     {
-        if (this.setHDG < 0)
+        if (this.setHDG - amount < 0)
         {
-            this.setHDG = 360;
+            this.setHDG = this.setHDG - amount + 360;
             this.avionicsScript.set_FCU_heading(Mathf.RoundToInt(this.setHDG));
         }
         else

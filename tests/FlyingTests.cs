@@ -174,6 +174,11 @@ namespace Tests
             Run("wait 0.05");
             Assert.Equal(0.01f * Mathf.Abs(a.RollAngleDegrees - 10) / 8, a.RollInput, 0.001f);
             Assert.Equal(0.01f * Mathf.Abs(a.PitchAngleDegrees + 5), a.PitchInput, 0.001f);
+
+            a.transform.rotation = Quaternion.Euler(0, 350, 0);
+            ap.setHDG = 10;
+            Run("wait 0.05");
+            Assert.Equal(0.01f * Mathf.Abs(a.RollAngleDegrees - 18) / 8, a.RollInput, 0.001f);
         }
 
         [Fact]
@@ -211,12 +216,11 @@ namespace Tests
             Assert.Equal(120, ap.setSPD);
             Assert.Equal("120", Label("FCU_SPD"));
 
-            Run("touch FCU_HDG", "drag 99000 0");
-            Assert.Equal(370, ap.setHDG);
-            Run("drag 0 0");
-            Assert.Equal(0, ap.setHDG);
-            Run("drag 0 0", "release", "touch FCU_HDG", "drag -99450 0", "drag 0 0", "release");
-            Assert.Equal(360, ap.setHDG);
+            Run("touch FCU_HDG", "drag 99000 0", "release");
+            Assert.Equal(10, ap.setHDG);
+            Assert.Equal("10", Label("FCU_HDG"));
+            Run("touch FCU_HDG", "drag -9000 0", "release");
+            Assert.Equal(350, ap.setHDG);
 
             Run("touch FCU_ALT", "drag 400000 0", "drag 0 0", "release");
             Assert.Equal(42700, ap.setALT);
@@ -241,6 +245,16 @@ namespace Tests
             Assert.True(Find<cameraScript>().shakeDuration > 0);
             Assert.InRange(Obj("a3brakel1-parent").transform.localRotation.eulerAngles.x, 10, 39);
             Assert.Equal("", Label("flightState"));
+
+            Run("wait 11");
+            Assert.False(a.reverseThrust);
+            Place(a, 1000 / Ft, 80);
+            Run("wait 0.1");
+            Place(a, 800 / Ft, 80);
+            Run("wait 0.1");
+            Place(a, Ground, 70);
+            Run("wait 1");
+            Assert.True(a.reverseThrust);
             AssertNoException();
         }
 
