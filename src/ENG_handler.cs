@@ -142,6 +142,12 @@ public class ENG_handler : MonoBehaviour
     public void FORCE_ENGINE_SHUT()
     {
         ENG = false;
+        // A startup under way is ended, and the idle sound silenced as a normal stop does.
+        ENG_STARTUP_PERIOD = false;
+        FADE_PERIOD = false;
+        CancelInvoke("PlayIdleSoundAfterEngStart");
+        CancelInvoke("endStartupPeriod");
+        sound.volume = 0f;
 
         EPR = 0;
         EGT = 0;

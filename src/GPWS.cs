@@ -137,9 +137,9 @@ public class GPWS : MonoBehaviour
     {
         timer -= Time.deltaTime;
 
-        // Callouts play only while LANDING_INHIB is set and the aircraft is below 1500 ft
-        // altitude.
-        if (aircraftStateScript.LANDING_INHIB && (timer < 0.1f) && (aerodynamicsScript.getAltitudeFeet() < 1500f))
+        // Callouts play only while LANDING_INHIB is set and the aircraft is below 1500 ft above
+        // the airport.
+        if (aircraftStateScript.LANDING_INHIB && (timer < 0.1f) && (aerodynamicsScript.getAltitudeFeet() - AirportElevationFeet < 1500f))
         {
             // Each window is ±5 ft. Because the windows are tested in order, 250 ft plays minimums
             // instead of a numbered callout, and 1000 ft and the gpws_signs clip are never

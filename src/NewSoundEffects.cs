@@ -96,6 +96,7 @@ public class NewSoundEffects : MonoBehaviour
 
         //avoid playing others for n seconds
         safetyTime = true;
+        CancelInvoke("ResetSafetyTimer");
         Invoke("ResetSafetyTimer", safetyTimeSeconds);
     }
 
@@ -106,6 +107,7 @@ public class NewSoundEffects : MonoBehaviour
 
         //avoid playing others for n seconds
         safetyTime = true;
+        CancelInvoke("ResetSafetyTimer");
         Invoke("ResetSafetyTimer", safetyTimeSeconds);
     }
 
@@ -116,6 +118,7 @@ public class NewSoundEffects : MonoBehaviour
 
         //avoid playing others for n seconds
         safetyTime = true;
+        CancelInvoke("ResetSafetyTimer");
         Invoke("ResetSafetyTimer", safetyTimeSeconds);
     }
 

@@ -109,6 +109,10 @@ public class cameraScript : MonoBehaviour {
 	public void cameraModeWingViewRear() {
 		MainCameraWingView.GetComponent<Camera>().enabled = true;
 		MainCameraCockpit.GetComponent<Camera>().enabled = false;
+		// The first toggle may come while the panoramic intro camera is still on.
+		try {
+			MainCameraPanoramic.GetComponent<Camera>().enabled = false;
+		} catch(System.Exception) {}
 		MainCameraWingView.GetComponent<AudioListener>().enabled = true;
 		MainCameraCockpit.GetComponent<AudioListener>().enabled = false;
 

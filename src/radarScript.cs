@@ -23,9 +23,9 @@ public class radarScript : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// Vector3.Angle is unsigned (0-180), so a target left or right of the nose maps to the
-		// same side of the radar.
-		angle = -Vector3.Angle(aircraft.transform.forward, targetAirport.transform.position-aircraft.transform.position);
+		// The angle is signed about the vertical, so a target left of the nose shows on the other
+		// side of the radar from one on the right.
+		angle = -Vector3.SignedAngle(aircraft.transform.forward, targetAirport.transform.position-aircraft.transform.position, Vector3.up);
 		// At scale 400, an airport 8000 units away sits 20 units from the radar centre.
 		distance = Vector3.Magnitude(aircraft.transform.position - targetAirport.transform.position) / radarDistanceScale;
 

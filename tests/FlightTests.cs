@@ -98,6 +98,11 @@ namespace Tests
             Assert.Equal(0, eng.EPR);
             Assert.Equal(0, aircraft.getThrust01());
             Assert.Equal(0, Turn("engStartSel").x, 1);
+
+            Run("wait 30", "touch engStartSel", "release", "wait 25", "call ENG_handler FORCE_ENGINE_SHUT", "wait 10");
+            Assert.False(eng.ENG);
+            Assert.Equal(0, eng.EPR);
+            Assert.Equal(0, Sound("ENG").volume);
             AssertNoException();
         }
 
@@ -261,6 +266,12 @@ namespace Tests
             Assert.True(Turn("horizon").z > 0.2f);
             Run("slide SpoilersSlider 0.5", "wait 0.05");
             Assert.StartsWith("\"SPEED BRK\"", Show("parkingBrake"));
+
+            Run("wait 0.05");
+            Assert.True(Local("radar").y > 0);
+            aircraft.transform.rotation = Quaternion.Euler(0, 0, 0);
+            Run("wait 0.05");
+            Assert.True(Local("radar").y < 0);
 
             Air(AircraftType.B737);
             Assert.Equal("\"150\" white", Show("EGT1"));

@@ -110,6 +110,10 @@ namespace Tests
         [Fact]
         public void CameraCycleIsWingRearThenWingFrontThenCockpit()
         {
+            Run("load SceneAthens", "call cameraScript toggleCamera");
+            Assert.False(Obj("Main Camera Panoramic").GetComponent<Camera>().enabled);
+            Assert.Equal(Obj("Main Camera WingView").GetComponent<Camera>(), Camera.main);
+
             Fly("SceneAthens", StartMode.Air);
             Camera cockpit = Obj("Main Camera Cockpit").GetComponent<Camera>(), wing = Obj("Main Camera WingView").GetComponent<Camera>();
             Transform wingview = Obj("window_wingview").transform;
