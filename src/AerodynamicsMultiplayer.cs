@@ -106,10 +106,10 @@ public class AerodynamicsMultiplayer : NetworkBehaviour
        wheel2 = transform.Find("module_gear/wheel_right").GetComponent<WheelCollider>();
        wheel3 = transform.Find("module_gear/wheel_leftF").GetComponent<WheelCollider>();
        wheel4 = transform.Find("module_gear/wheel_rightF").GetComponent<WheelCollider>();
-       // The cockpit object name is built from the aircraft type, for example "cockpit_A320".
-       avionicsScript = GameObject.Find("cockpit_" + GlobalSettings.SELECTED_AIRCRAFT_TYPE).GetComponent<Avionics>();
+       // The cockpit and engine are this aircraft's own, as every player's aircraft holds the same names.
+       avionicsScript = GetComponentInChildren<Avionics>();
        pushback_text = GameObject.Find("pushback_text").GetComponent<Text>();  
-       ENG1_script = GameObject.Find("ENG").GetComponent<ENG_handler>();
+       ENG1_script = GetComponentInChildren<ENG_handler>();
        initScriptMultiplayer = FindObjectOfType<InitMultiplayer>();
        joystick_FlightControls = GameObject.Find("Fixed Joystick Left").GetComponent<Joystick>();
        Main_Camera = GameObject.Find("Main Camera"); 
