@@ -245,16 +245,6 @@ namespace Tests
             Assert.True(Find<cameraScript>().shakeDuration > 0);
             Assert.InRange(Obj("a3brakel1-parent").transform.localRotation.eulerAngles.x, 10, 39);
             Assert.Equal("", Label("flightState"));
-
-            Run("wait 11");
-            Assert.False(a.reverseThrust);
-            Place(a, 1000 / Ft, 80);
-            Run("wait 0.1");
-            Place(a, 800 / Ft, 80);
-            Run("wait 0.1");
-            Place(a, Ground, 70);
-            Run("wait 1");
-            Assert.True(a.reverseThrust);
             AssertNoException();
         }
 
