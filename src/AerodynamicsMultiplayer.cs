@@ -314,11 +314,11 @@ public class AerodynamicsMultiplayer : NetworkBehaviour
 
        // Cross product of velocity with the right axis gives the lift direction, at right angles
        // to the airflow. At zero velocity it normalizes to zero, so no lift is applied.
-       Vector3 sidewayVelocity = Vector3.Cross(airplane_rb.velocity, transform.right).normalized;
+       Vector3 liftDirection = Vector3.Cross(airplane_rb.velocity, transform.right).normalized;
        float liftPower = CalculateLift();
 
        // lift aircraft
-       forces += liftPower * sidewayVelocity;
+       forces += liftPower * liftDirection;
 
 
         // ground push force:
@@ -388,10 +388,10 @@ public class AerodynamicsMultiplayer : NetworkBehaviour
  
        // The lift coefficient comes from pitch angle in radians: 0.4 when level, and about 0.42 at
        // 0.3 rad.
-       float PLACEHOLDER = (PitchAngle / 14f) + 0.4f;
-       float placeholder_AIRDENSITY = 1.1f; // measured in kg per cubic meter
+       float liftCoefficient = (PitchAngle / 14f) + 0.4f;
+       float airDensity = 1.1f; // measured in kg per cubic meter
        // Lift is 0.5·ρ·C·S·v². At 70 m/s and level pitch: 0.5·1.1·0.4·113·4900 ≈ 121,800 N.
-       float liftPower = 0.5f * placeholder_AIRDENSITY * PLACEHOLDER * A320_WINGAREA * (ForwardSpeed) * (ForwardSpeed);
+       float liftPower = 0.5f * airDensity * liftCoefficient * A320_WINGAREA * (ForwardSpeed) * (ForwardSpeed);
 
 
        if (speedBrakeAmount01 > 0.15f) {  // speedbrake (reduce lift force)

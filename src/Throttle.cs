@@ -36,7 +36,7 @@ public class Throttle : MonoBehaviour {
 	//0-1 for thrust
 	public void setThrust(float thrust01) {
 		//thrust is apllied to animation
-		Vector3 throttleLeverTransform = MovableParts.transform.InverseTransformPoint(throttleLever.transform.position);
+		Vector3 local_throttleLever_pos = MovableParts.transform.InverseTransformPoint(throttleLever.transform.position);
 		aerodynamicsScript.setThrust01(thrust01);
 
 
@@ -51,7 +51,7 @@ public class Throttle : MonoBehaviour {
 			normalizedThrust = normalizeCustomRange(1f - thrust01, B737_min_Zpos, B737_max_Zpos);
 		}
 
-		Vector3 throttleLeverPos = new Vector3(throttleLeverTransform.x, throttleLeverTransform.y, normalizedThrust);
+		Vector3 throttleLeverPos = new Vector3(local_throttleLever_pos.x, local_throttleLever_pos.y, normalizedThrust);
 		throttleLever.transform.localPosition = throttleLeverPos;
 		// Tilts the lever from +15 degrees at zero thrust to -15 at full.
 		throttleLever.transform.localRotation = Quaternion.Euler((-thrust01+0.5f)*30f, 0, 0);

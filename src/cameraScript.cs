@@ -9,7 +9,7 @@ public class cameraScript : MonoBehaviour {
 	Init initScript;
 
 	private GameObject MainCameraCockpit, MainCameraWingView, MainCameraPanoramic;
-	private Quaternion CockpitCameraDefaultTransform;
+	private Quaternion CockpitCameraDefaultRotation;
 	private Vector3 originalCamPosCockpit, originalCamPosWing;
 	private int currentCameraIndex = 1;
 	private Transform wingviewObject;
@@ -30,7 +30,7 @@ public class cameraScript : MonoBehaviour {
 		// the call throws.
 		cameraModePanoramic();
 
-		CockpitCameraDefaultTransform = MainCameraCockpit.transform.localRotation;
+		CockpitCameraDefaultRotation = MainCameraCockpit.transform.localRotation;
 		originalCamPosCockpit = MainCameraCockpit.transform.localPosition;
 		originalCamPosWing = MainCameraWingView.transform.localPosition;
 
@@ -136,7 +136,7 @@ public class cameraScript : MonoBehaviour {
 
 	public void resetCameraTransform() {
 		cameraModeCockpit();
-		MainCameraCockpit.transform.localRotation = CockpitCameraDefaultTransform;
+		MainCameraCockpit.transform.localRotation = CockpitCameraDefaultRotation;
 	}
 
 	/// <summary>

@@ -103,7 +103,7 @@ namespace Tests
 
             Run("release", "call cameraScript resetCameraTransform");
             Assert.True(cockpit.enabled);
-            Assert.Equal(Private<Quaternion>(Find<cameraScript>(), "CockpitCameraDefaultTransform"), look.localRotation);
+            Assert.Equal(Private<Quaternion>(Find<cameraScript>(), "CockpitCameraDefaultRotation"), look.localRotation);
             AssertNoException();
         }
 
