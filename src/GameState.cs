@@ -154,7 +154,7 @@ public class GameState : MonoBehaviour
             {
                 avionicsScript.setFlightState("");
             }
-            catch (System.Exception e) { }
+            catch (System.Exception) { }
         }
 
         if (aerodynamicsScript.isPlaneTouchingGround())

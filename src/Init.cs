@@ -38,11 +38,11 @@ public class Init : MonoBehaviour {
 
         // Instantiated before ApplyGlobalSettings, which looks up objects such as HELPER_OBJECT,
         // ENG and the cockpit tag.
-        GameObject MAIN = (GameObject)GameObject.Instantiate(Resources.Load("MAIN", typeof(GameObject)));
+        Instantiate(Resources.Load("MAIN", typeof(GameObject)));
 
         try {
             ApplyGlobalSettings();
-        } catch (System.Exception e) {
+        } catch (System.Exception) {
             // If lookups fail on the first frame, the whole setup is retried once after 2 seconds.
             Invoke("ApplyGlobalSettings", 2f);
             Debug.Log("!! Exception while applying GlobalSettings");
@@ -112,9 +112,6 @@ public class Init : MonoBehaviour {
     }
 
     public void initGate() {
-        int currentLevelInBuildSettings = SceneManager.GetActiveScene().buildIndex;
-
-
         activeAircraft.transform.position = GlobalSettings.getAirportFromScene(SceneManager.GetActiveScene().name).GateStartPosition;
         activeAircraft.transform.rotation = Quaternion.Euler(0, GlobalSettings.getAirportFromScene(SceneManager.GetActiveScene().name).GateStartRotation, 0);
 

@@ -104,9 +104,6 @@ public class InitMultiplayer : MonoBehaviour
 
     public void initGate()
     {
-        // Not used below; the airport is looked up by scene name.
-        int currentSceneNumber = UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
-
         activeAircraft.transform.position = GlobalSettings.getAirportFromScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name).GateStartPosition;
         activeAircraft.transform.rotation = Quaternion.Euler(0, GlobalSettings.getAirportFromScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name).GateStartRotation, 0);
 

@@ -79,7 +79,7 @@ public class Joysticks : MonoBehaviour
     public void OnFlapChange()
     {
         // Flap positions are whole numbers, so the slider value is rounded.
-        flapsScript.setFlaps((int)Mathf.RoundToInt(FlapSlider.value));
+        flapsScript.setFlaps(Mathf.RoundToInt(FlapSlider.value));
     }
 
     public void OnSpoilersChange()

@@ -13,8 +13,7 @@ public static class MyUtils
     public static Vector3 getAccelerometer(Vector3 accelerator)
     {
 
-        Vector3 accel = calibrationMatrix.MultiplyVector(accelerator);
-        return accel;
+        return calibrationMatrix.MultiplyVector(accelerator);
     }
 
     public static void calibrateAccelerometer()

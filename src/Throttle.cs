@@ -51,8 +51,7 @@ public class Throttle : MonoBehaviour {
 			normalizedThrust = normalizeCustomRange(1f - thrust01, B737_min_Zpos, B737_max_Zpos);
 		}
 
-		Vector3 throttleLeverPos = new Vector3(local_throttleLever_pos.x, local_throttleLever_pos.y, normalizedThrust);
-		throttleLever.transform.localPosition = throttleLeverPos;
+		throttleLever.transform.localPosition = new Vector3(local_throttleLever_pos.x, local_throttleLever_pos.y, normalizedThrust);
 		// Tilts the lever from +15 degrees at zero thrust to -15 at full.
 		throttleLever.transform.localRotation = Quaternion.Euler((-thrust01+0.5f)*30f, 0, 0);
 	}
