@@ -481,7 +481,7 @@ public class Avionics : MonoBehaviour
             else if (aerodynamicsScript.getVerticalVelocity() < -2f)
             {
                 ALT_Up_down.enabled = true;
-                ALT_Up_down.transform.eulerAngles = new Vector3(0, 0, 0);
+                ALT_Up_down.transform.eulerAngles = Vector3.zero;
             }
             else
             {

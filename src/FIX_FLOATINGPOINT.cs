@@ -22,7 +22,7 @@ public class FIX_FLOATINGPOINT : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		//reference position of world
-		World_Origin = new Vector3(0,0,0);
+		World_Origin = Vector3.zero;
 
 		TERRAIN = GameObject.Find("TERRAIN").GetComponent<Transform>();
 		AirportObjects = GameObject.Find("Airport Objects").GetComponent<Transform>();

@@ -52,7 +52,7 @@ public class MovableSurfaces : MonoBehaviour {
 			Flaps1Left.transform = GameObject.Find("flaps-parent").GetComponent<Transform>();
 
 			Flaps1Left.maxRotation = Quaternion.Euler(-30, 2.52f, 0.03f);
-			Flaps1Left.minRotation = Quaternion.Euler(0, 0, 0);
+			Flaps1Left.minRotation = Quaternion.identity;
 			Flaps1Left.rotationOnly = false;
 			Flaps1Left.maxPosition = new Vector3(0, 0.2f, 1.35f);
 			Flaps1Left.minPosition = Vector3.zero;

@@ -78,7 +78,7 @@ public class Throttle : MonoBehaviour {
 			else {
 
 				if(GlobalSettings.SELECTED_AIRCRAFT_TYPE == AircraftType.A320) {
-					engStartSel.transform.localRotation = Quaternion.Euler(0, 0, 0);
+					engStartSel.transform.localRotation = Quaternion.identity;
 				}
 				else if(GlobalSettings.SELECTED_AIRCRAFT_TYPE == AircraftType.B737) {
 					engStartSel.transform.localPosition = new Vector3(-1.8f, 15.7f, 18.3f);
