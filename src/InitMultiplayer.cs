@@ -75,9 +75,9 @@ public class InitMultiplayer : MonoBehaviour
        activeAircraft.GetComponentInChildren<ENG_handler>().enabled = true;
      
        // first time takeoff is not allowed (INITIAL PHASE):
-       GameObject FLIGHT_STATE_HANDLER = GameObject.Find("HELPER_OBJECT");
+       GameObject HELPER_OBJ = GameObject.Find("HELPER_OBJECT");
        // Enables every Behaviour on HELPER_OBJECT, whatever its type.
-       Behaviour[] scripts = FLIGHT_STATE_HANDLER.GetComponents<Behaviour>();
+       Behaviour[] scripts = HELPER_OBJ.GetComponents<Behaviour>();
        foreach (Behaviour element in scripts) {
            element.enabled = true;
        }
